@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Migrations.Workflow.Migrations
+{
+    /// <inheritdoc />
+    public partial class AddTabelLogExceptionFile : Migration
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Migrations.Workflow.Migrations
+{
+    [DbContext(typeof(DAL.Workflow.ApplicationContext.WorkflowContext))]
+    [Migration("20260505081813_AddVacationTypeGeneralTypes")]
+    public partial class AddVacationTypeGeneralTypes : Migration
+    {
+    }
+}

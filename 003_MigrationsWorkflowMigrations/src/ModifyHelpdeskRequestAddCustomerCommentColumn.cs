@@ -1,0 +1,21 @@
+#region
+
+using DAL.Workflow;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+
+#endregion
+
+#nullable disable
+
+namespace Migrations.Workflow.Migrations
+{
+    [DbContext(typeof(DAL.Workflow.ApplicationContext.WorkflowContext))]
+    [Migration("20260329095536_ModifyHelpdeskRequestAddCustomerCommentColumn")]
+    public partial class ModifyHelpdeskRequestAddCustomerCommentColumn : Migration
+    {
+    }
+}

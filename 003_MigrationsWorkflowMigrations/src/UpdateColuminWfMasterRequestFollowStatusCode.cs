@@ -1,0 +1,21 @@
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Migrations;
+using DAL.Workflow.ApplicationContext;
+
+namespace Migrations.Workflow.Migrations
+{
+    [DbContext(typeof(WorkflowContext))]
+    [Migration("20260518073351_UpdateColuminWfMasterRequestFollowStatusCode")]
+    public partial class UpdateColuminWfMasterRequestFollowStatusCode : Microsoft.EntityFrameworkCore.Migrations.Migration
+    {
+        /// <summary>
+        /// EF Core creates migrations by reflection, so this must stay public and parameterless; it
+        /// sets no state.
+        /// </summary>
+        public UpdateColuminWfMasterRequestFollowStatusCode()
+        {
+        }
+    }
+}
