@@ -112,7 +112,6 @@ namespace BLL.Workflow.AppServices.General
             {
                 ExcelWorksheet worksheet = package.Workbook.Worksheets[0];
                 List<FingerAreaProjectFAPDto> excelDataList = new List<FingerAreaProjectFAPDto>();
-                package.Dispose();
                 #region Validate uploaded file data
                 ValidateProjectsUploadFile(worksheet, excelDataList, actionBy, actionDate);                
                 #endregion
@@ -193,7 +192,6 @@ namespace BLL.Workflow.AppServices.General
             {
                 ExcelWorksheet worksheet = package.Workbook.Worksheets[0];
                 List<FingerAreaUnitFAPDto> excelDataList = new List<FingerAreaUnitFAPDto>();
-                package.Dispose();
                 #region Validate uploaded file data
                 ValidateProjectUnitFile(worksheet, excelDataList, actionBy, actionDate);
                 #endregion

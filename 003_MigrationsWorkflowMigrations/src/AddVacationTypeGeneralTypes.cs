@@ -8,5 +8,11 @@ namespace Migrations.Workflow.Migrations
     [Migration("20260505081813_AddVacationTypeGeneralTypes")]
     public partial class AddVacationTypeGeneralTypes : Migration
     {
+        /// <summary>
+        /// The name gives no statement to run, so this step changes nothing.
+        /// </summary>
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
     }
 }

@@ -8,6 +8,13 @@ namespace Migrations.Workflow.Migrations
     [Migration("20260524150302_LoansForEmployeeAndTeam_ConfigParameter")]
     public partial class LoansForEmployeeAndTeam_ConfigParameter : Migration
     {
+        /// <summary>
+        /// EF Core creates migrations by reflection, so keep this public parameterless constructor.
+        /// </summary>
+        public LoansForEmployeeAndTeam_ConfigParameter()
+        {
+        }
+
         protected override void Up(MigrationBuilder migrationBuilder)
         {
             // Each Go line ends a batch, so the two INSERTs run as separate batches. Both

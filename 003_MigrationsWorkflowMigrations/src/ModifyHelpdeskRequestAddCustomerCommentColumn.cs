@@ -17,5 +17,21 @@ namespace Migrations.Workflow.Migrations
     [Migration("20260329095536_ModifyHelpdeskRequestAddCustomerCommentColumn")]
     public partial class ModifyHelpdeskRequestAddCustomerCommentColumn : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "CustomerComment",
+                table: "WF_HelpdeskRequests",
+                type: "nvarchar(500)",
+                maxLength: 500,
+                nullable: true);
+        }
+
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropColumn(
+                name: "CustomerComment",
+                table: "WF_HelpdeskRequests");
+        }
     }
 }

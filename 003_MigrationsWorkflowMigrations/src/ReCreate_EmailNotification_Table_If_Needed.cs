@@ -1,10 +1,12 @@
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Metadata;
 using DAL.Workflow.ApplicationContext;
 
 namespace Migrations.Workflow.Migrations
 {
+    /// <inheritdoc />
     [DbContext(typeof(WorkflowContext))]
     [Migration("20260518083729_ReCreate_EmailNotification_Table_If_Needed")]
     public partial class ReCreate_EmailNotification_Table_If_Needed : Migration

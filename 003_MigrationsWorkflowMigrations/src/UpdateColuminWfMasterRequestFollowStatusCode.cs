@@ -17,5 +17,12 @@ namespace Migrations.Workflow.Migrations
         public UpdateColuminWfMasterRequestFollowStatusCode()
         {
         }
+
+        /// <summary>
+        /// The name gives no statement to run, so this step changes nothing.
+        /// </summary>
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
     }
 }

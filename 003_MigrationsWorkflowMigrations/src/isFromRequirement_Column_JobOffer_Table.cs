@@ -9,6 +9,12 @@ namespace Migrations.Workflow.Migrations
     [Migration("20260601105347_isFromRequirement_Column_JobOffer_Table")]
     public partial class isFromRequirement_Column_JobOffer_Table : Microsoft.EntityFrameworkCore.Migrations.Migration
     {
+        /// <summary>
+        /// EF Core finds migrations by reflection and creates them without arguments, so this
+        /// constructor must stay public and parameterless.
+        /// </summary>
+        public isFromRequirement_Column_JobOffer_Table() { }
+
         protected override void Up(MigrationBuilder migrationBuilder)
         {
             // Existing rows get false; without a default, SQL Server rejects a NOT NULL column on

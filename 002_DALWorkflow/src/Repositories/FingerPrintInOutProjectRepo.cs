@@ -69,7 +69,7 @@ namespace DAL.Workflow.Repositories
         {
 
 
-            using (SqlConnection currentConnection = new SqlConnection(ConnectionManager.BranchConnectionString))
+            using (var currentConnection = DapperDataLayer.CreateConnection(ConnectionManager.BranchConnectionString))
             {
 
 
