@@ -28,7 +28,7 @@ namespace Workflow.Tests
         /// <summary>
         /// Helpdesk requests (type 30) are signed by user 21, then user 22.
         /// </summary>
-        public static void Seed(WorkflowApi api)
+        internal static void Seed(WorkflowApi api)
         {
             api.Scalar("INSERT OR IGNORE INTO Employees (EmployeeCode, Name, Arabic_Name) VALUES (701, 'Omar', 'عمر'), (702, 'Huda', 'هدى'), (703, 'Majed', 'ماجد');" +
                 "INSERT OR IGNORE INTO SecurityUsers (UserCode, UserName, EmployeeCode) VALUES (21, 'huda', 702), (22, 'majed', 703);" +
@@ -42,7 +42,7 @@ namespace Workflow.Tests
         /// <summary>
         /// Posts a helpdesk request for the employee and returns its code, the newest of theirs.
         /// </summary>
-        public static async Task<int> Post(HttpClient client, int employee, string title = "Printer jams")
+        internal static async Task<int> Post(HttpClient client, int employee, string title = "Printer jams")
         {
             var request = new WfMasterRequestDto { RequestTypeCode = HelpdeskType, EmployeeCode = employee, Notes = "third floor",
                 HelpdeskRequestNavigation = new HelpdeskRequestDto { Title = title, AppModuleCode = 1, HelpdeskTypeCode = 1, HelpdeskStatusCode = 1 } };

@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using SignInStandIn;
@@ -34,6 +35,13 @@ namespace Workflow.Tests
             builder.UseSetting("Jwt:Key", Key);
             builder.UseSetting("IsSendMail", "true");
             builder.ConfigureLogging(logging => logging.AddProvider(Logs));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            SqliteConnection.ClearAllPools();
+            Directory.Delete(_folder, true);
         }
 
         public HttpClient Client(int userCode, params int[] privilegeCodes)
