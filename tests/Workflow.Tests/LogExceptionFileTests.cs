@@ -16,9 +16,7 @@ namespace Workflow.Tests
         public LogExceptionFileTests(WorkflowApi api)
         {
             _api = api;
-            _api.Scalar("INSERT OR IGNORE INTO AppModules (AppModuleCode, Name, Arabic_Name) VALUES (1, 'Human Resources', 'الموارد البشرية');" +
-                "INSERT OR IGNORE INTO SystemMenu (SystemMenuCode, Name, Arabic_Name) VALUES (1255, 'Helpdesk', 'الدعم الفني');" +
-                "INSERT OR IGNORE INTO WF_RequestType (RequestTypeCode, RequestTypeName, RequestTypeNameEn, SystemMenuCode) VALUES (30, 'طلب دعم', 'Helpdesk request', 1255)");
+            HelpdeskRequestTests.Seed(api);
         }
 
         private ILogExceptionFileAppService Service => _api.Get<ILogExceptionFileAppService>();
