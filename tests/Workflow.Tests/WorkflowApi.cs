@@ -41,7 +41,10 @@ namespace Workflow.Tests
         {
             base.Dispose(disposing);
             SqliteConnection.ClearAllPools();
-            Directory.Delete(_folder, true);
+            if (Directory.Exists(_folder))
+            {
+                Directory.Delete(_folder, true);
+            }
         }
 
         public HttpClient Client(int userCode, params int[] privilegeCodes)
