@@ -9,8 +9,7 @@ namespace Migrations.Workflow.Migrations
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // Seeds the setting off (0); like the other ConfigParameter seeds, rolling back leaves
-            // the row in place.
+            // Seeds the setting off (0).
             migrationBuilder.InsertData(
                 table: "ConfigParameter",
                 columns: new[] { "ConfigKey", "Name", "Arabic_Name", "ConfigValue", "ConfigCategoryCode", "OrderNo", "ConfigType", "IsVisible", "ConfigDescription" },
