@@ -28,7 +28,7 @@ namespace API.Workflow.Controllers
                 {
                     mobileAppVersionNumber = mobileAppVersionNumber.Substring(0, mobileAppVersionNumber.LastIndexOf('.'));
                 }
-                int intVersionNumber = int.Parse(mobileAppVersionNumber.Replace(".",""));
+                int intVersionNumber = mobileAppVersionNumber.Split('.').Aggregate(0, (number, part) => number * 100 + int.Parse(part));// two digits a part: 1.2.3 to 10203
 
                 var data = _appService.CheckWorkFlowMobileAppVersionNumber(intVersionNumber,MobileApiVersionNumber,IsEnforceUpdate,NeedUpdate);
                 return GetOk(data);

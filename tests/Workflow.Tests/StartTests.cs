@@ -17,6 +17,7 @@ namespace Workflow.Tests
         [InlineData("1.2.3", false)]
         [InlineData("1.2.3.4", false)]
         [InlineData("1.2.2", true)]
+        [InlineData("1.1.10", true)]
         public async Task The_version_check_answers_whether_the_app_needs_an_update(string version, bool needUpdate)
         {
             var answer = await _api.CreateClient().GetFromJsonAsync<Models.Workflow.MobileAppVersionDto>(
