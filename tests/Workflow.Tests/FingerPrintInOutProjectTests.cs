@@ -70,6 +70,11 @@ namespace Workflow.Tests
             var model = Repo.GetById(code);
             Assert.Equal((Tower, 0, DateTime.Parse("2026-03-12 09:15:00")), (model.FingerAreaProjectsCode, model.PositionTasksCodeLst.Count, model.CheckDateTime));
             Assert.Equal("CC-T|09:15", Payroll($"SELECT CostCenter || '|' || FromTime FROM CostSplitHours WHERE FingerAreaLogId = {model.FingerAreaLogId}"));
+            int closed = In(601, "2026-03-13 08:00:00");
+            Out(closed, "2026-03-13 09:00:00");
+            Repo.SaveFingerPrintInProject(1, new FingerPrintInProjectModel { FingerAreaCheckPointLogCode = closed, EmployeeCode = 601,
+                CheckDateTime = DateTime.Parse("2026-03-13 08:20:00"), FingerAreaCode = Area, FingerAreaProjectsCode = Bridge });
+            Assert.Equal("08:20|09:00|40", Payroll($"SELECT FromTime || '|' || ToTime || '|' || MinutesCount FROM CostSplitHours WHERE FingerAreaLogId = {Repo.GetById(closed).FingerAreaLogId}"));
         }
 
         [Fact]
@@ -120,7 +125,7 @@ namespace Workflow.Tests
             Out(code, "2026-07-01 09:00:00");
             int logId = Repo.GetById(code).FingerAreaLogId;
             Assert.True(Repo.Remove(code) > 0);
-            Assert.Equal(0L, _api.Scalar($"SELECT COUNT(*) FROM FingerAreaLogs WHERE FingerAreaLogId = {logId}"));
+            Assert.Equal(0L, _api.Scalar($"SELECT (SELECT COUNT(*) FROM FingerAreaLogs WHERE FingerAreaLogId = {logId}) + (SELECT COUNT(*) FROM FingerAreaLogUnits WHERE FingerAreaLogId = {logId})"));
             Assert.Equal("0|0", Payroll($"SELECT (SELECT COUNT(*) FROM CostSplitHours WHERE FingerAreaLogId = {logId}) || '|' || (SELECT COUNT(*) FROM TimeCheckInOutPureData WHERE EmployeeCode = 602 AND MyDate LIKE '2026-07-01%')"));
         }
 

@@ -669,13 +669,16 @@ namespace DAL.Workflow.Repositories
 
             // The cost split row is rebuilt from the edited check-in, which also picks up a
             // changed project, cost center or period. AddDataToCostSplitHours writes FromTime
-            // only; ToTime and MinutesCount are written by UpdateCostSplitHours.
+            // only; ToTime and MinutesCount are written by UpdateCostSplitHours, here too when the
+            // pair already has its check-out.
             DapperDataLayer.Execute(ConnectionManager.PayrollConnectionString, string.Format("delete CostSplitHours  WHERE FingerAreaLogId={0}", logId));
 
             var fingerlog = new FingerAreaLogsModel();
             fingerlog.FingerAreaProjectsCode = model.FingerAreaProjectsCode;
             fingerlog.FingerAreaLogId = logId;
             AddDataToCostSplitHours(fingerlog, model);
+            if (DapperDataLayer.Query<int?>(ConnectionManager.BranchConnectionString, "SELECT LogoutId FROM FingerAreaLogs WHERE FingerAreaLogId=@FingerAreaLogId", new Dictionary<string, object> { { "FingerAreaLogId", logId } }).FirstOrDefault().HasValue)
+                UpdateCostSplitHours(logId);
             return checkInID;
         }
 
@@ -773,6 +776,7 @@ namespace DAL.Workflow.Repositories
                     // Delete from FingerAreaLogTasks
                     var sql = new StringBuilder();
                     sql.AppendLine(string.Format("delete FingerAreaLogTasks  WHERE FingerAreaLogId= {0}", res.FingerAreaLogId));
+                    sql.AppendLine("delete FingerAreaLogUnits  WHERE FingerAreaLogId=@FingerAreaLogId");
 
                     // Delete from FingerAreaLogs
                     sql.AppendLine(string.Format("delete FingerAreaLogs  WHERE FingerAreaLogId={0}", res.FingerAreaLogId));
@@ -788,12 +792,13 @@ namespace DAL.Workflow.Repositories
 
 
 
-                    deletedResult = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sql.ToString());
+                    deletedResult = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sql.ToString(), new Dictionary<string, object> { { "FingerAreaLogId", res.FingerAreaLogId } });
 
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    throw new Exception("Error removing fingerprint data: " + ex.Message, ex);
                 }
                 scope.Complete();
             }
