@@ -32,11 +32,11 @@ namespace Migrations.Workflow.Migrations
 	                        CatalogueItemUid uniqueidentifier NOT NULL PRIMARY KEY,
 	                        CatalogueItemName nvarchar(100) NOT NULL
                         );
-                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{f1dbc19b-50e5-434f-a7db-31b7788ee171}','ค่าแบบ');
-                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{8ceb92e2-f2eb-4ccf-81f4-8c651190ad1e}','ค่านำเที่ยว');
-                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{88131744-7e6b-4dcd-b44a-7a812c101b18}','ค่าติดตั้ง');
-                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{36cf4eff-f71a-4fc3-aae6-9c0ef930d931}','ค่านำเที่ยว CCTV');
-                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{23883d2b-dc69-4846-9059-b264b59cd8b6}','ค่านำเที่ยว PUMP');
+                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{f1dbc19b-50e5-434f-a7db-31b7788ee171}',N'ค่าแบบ');
+                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{8ceb92e2-f2eb-4ccf-81f4-8c651190ad1e}',N'ค่านำเที่ยว');
+                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{88131744-7e6b-4dcd-b44a-7a812c101b18}',N'ค่าติดตั้ง');
+                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{36cf4eff-f71a-4fc3-aae6-9c0ef930d931}',N'ค่านำเที่ยว CCTV');
+                        INSERT INTO [Catalogue].CatalogueItem VALUES ('{23883d2b-dc69-4846-9059-b264b59cd8b6}',N'ค่านำเที่ยว PUMP');
 
                         ALTER TABLE [Workflow].PROJECT ADD 
                         [CatalogueItemUid] uniqueidentifier;
@@ -68,6 +68,7 @@ namespace Migrations.Workflow.Migrations
 
 		                ALTER TABLE  [Workflow].WFMasterRequest ADD
 		                CurrentFollowUserProvinceKey UNIQUEIDENTIFIER 
+		                GO
 
 		                DECLARE @Wfrequest as nvarchar(36)
 		                DECLARE @Province as nvarchar(2)
@@ -98,22 +99,6 @@ namespace Migrations.Workflow.Migrations
 	                    ALTER TABLE [Workflow].WFMasterRequest DROP COLUMN CurrentFollowUserProvinceCode
 "
                     );
-
-            // Nullable, because projects that match no catalogue item have no value here.
-            migrationBuilder.AddColumn<Guid>(
-               name: "CatalogueItemUid",
-               schema: "Workflow",
-               table: "PROJECT",
-               nullable: true,
-               type: "uniqueidentifier");
-
-            // Nullable, because requests with no province code keep a null province key.
-            migrationBuilder.AddColumn<Guid>(
-               name: "CurrentFollowUserProvinceKey",
-               schema: "Workflow",
-               table: "WFMasterRequest",
-               nullable: true,
-               type: "uniqueidentifier");
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 using Migrations.Workflow;
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Workflow.Tests
@@ -26,6 +27,20 @@ namespace Workflow.Tests
             Assert.Equal(positions.OrderBy(x => x), positions);
             Assert.Contains("CREATE TABLE [LogExceptionFiles]", script);
             Assert.Contains("ALTER TABLE [Positions] ADD [BudgetSalary] decimal(18,2) NULL", script);
+        }
+
+        [Fact]
+        public void The_follow_up_migration_adds_each_column_once_before_the_batch_that_fills_it()
+        {
+            using var context = Context();
+            var commands = context.GetService<IMigrationsSqlGenerator>().Generate(new Migrations.Workflow.Migrations.addColuminWfMasterRequestFollowStatusCode().UpOperations, context.Model)
+                .Select(c => c.CommandText).ToList();
+            foreach (var column in new[] { "CatalogueItemUid", "CurrentFollowUserProvinceKey" })
+            {
+                Assert.Single(commands, c => Regex.IsMatch(c, @"ADD\s+\[?" + column));
+                Assert.DoesNotContain(commands, c => Regex.IsMatch(c, @"ADD\s+\[?" + column) && c.Contains("set " + column, StringComparison.OrdinalIgnoreCase));
+            }
+            Assert.Contains(commands, c => c.Contains("N'ค่าแบบ'"));
         }
 
         [Fact]
