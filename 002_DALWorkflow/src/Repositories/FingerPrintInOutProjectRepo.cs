@@ -185,7 +185,7 @@ namespace DAL.Workflow.Repositories
                 return returnResult.ToList();
             }
         }
-        int VaildateSaveFingerPrintInProject(FingerPrintInProjectModel model)
+        int ValidateSaveFingerPrintInProject(FingerPrintInProjectModel model)
         {
             var validateSRequest = new StringBuilder();
 
@@ -267,7 +267,7 @@ namespace DAL.Workflow.Repositories
             // Validation codes: -2 is a same-minute duplicate, -1 is an open check-in on that
             // date, and -3 falls inside a finished in/out pair. Otherwise the result is the saved
             // check-in code.
-            int res = VaildateSaveFingerPrintInProject(model);
+            int res = ValidateSaveFingerPrintInProject(model);
             if (res < 0)
             {
                 return res;
@@ -390,8 +390,8 @@ namespace DAL.Workflow.Repositories
                             sqlQuery.AppendLine(" INSERT INTO [dbo].[FingerAreaLogTasks] ([FingerAreaLogId], [PositionTasksCode])  ");
                             sqlQuery.AppendLine($" VALUES ({logId}, {itemCode}) ");
                         }
-                        int result3 = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
-                        if (result3 <= 0)
+                        int insertedRows = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
+                        if (insertedRows <= 0)
                             throw new Exception("Failed to insert FingerAreaLogTasks record.");
                     }
 
@@ -403,8 +403,8 @@ namespace DAL.Workflow.Repositories
                             sqlQuery.AppendLine(" INSERT INTO [dbo].[FingerAreaLogUnits] ([FingerAreaLogId], [FingerAreaUnitCode])  ");
                             sqlQuery.AppendLine($" VALUES ({logId}, {itemCode}) ");
                         }
-                        int result3 = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
-                        if (result3 <= 0)
+                        int insertedRows = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
+                        if (insertedRows <= 0)
                             throw new Exception("Failed to insert FingerAreaLogUnits record.");
                     }
                     // Commit the transaction
@@ -601,8 +601,8 @@ namespace DAL.Workflow.Repositories
                             sqlQuery.AppendLine(" INSERT INTO [dbo].[FingerAreaLogTasks] ([FingerAreaLogId], [PositionTasksCode])  ");
                             sqlQuery.AppendLine($" VALUES ({logId}, {itemCode}) ");
                         }
-                        int result3 = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
-                        if (result3 <= 0)
+                        int insertedRows = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
+                        if (insertedRows <= 0)
                             throw new Exception("Failed to insert FingerAreaLogTasks record.");
                     }
 
@@ -616,8 +616,8 @@ namespace DAL.Workflow.Repositories
                             sqlQuery.AppendLine(" INSERT INTO [dbo].[FingerAreaLogUnits] ([FingerAreaLogId], [FingerAreaUnitCode])  ");
                             sqlQuery.AppendLine($" VALUES ({logId}, {itemCode}) ");
                         }
-                        int result3 = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
-                        if (result3 <= 0)
+                        int insertedRows = DapperDataLayer.Execute(ConnectionManager.BranchConnectionString, sqlQuery.ToString());
+                        if (insertedRows <= 0)
                             throw new Exception("Failed to insert FingerAreaLogTasks record.");
                     }
                     // Commit the transaction
@@ -708,17 +708,13 @@ namespace DAL.Workflow.Repositories
             var sql2 = new StringBuilder();
             sql2.Append(" select PositionTasksCode from FingerAreaLogTasks ");
             sql2.Append(string.Format(" where FingerAreaLogId={0} ", model.FingerAreaLogId));
-            var list = DapperDataLayer.Query<int>(ConnectionManager.BranchConnectionString, sql2.ToString(), null).ToList();
-
-            model.PositionTasksCodeLst = list;
+            model.PositionTasksCodeLst = DapperDataLayer.Query<int>(ConnectionManager.BranchConnectionString, sql2.ToString(), null).ToList();
 
 
             var sql3 = new StringBuilder();
             sql3.Append(" select FingerAreaUnitCode from FingerAreaLogUnits ");
             sql3.Append(string.Format(" where FingerAreaLogId={0} ", model.FingerAreaLogId));
-            var list2 = DapperDataLayer.Query<int>(ConnectionManager.BranchConnectionString, sql3.ToString(), null).ToList();
-
-            model.FingerAreaUnitsCodeLst = list2;
+            model.FingerAreaUnitsCodeLst = DapperDataLayer.Query<int>(ConnectionManager.BranchConnectionString, sql3.ToString(), null).ToList();
 
 
             // With no check-out, CheckDateTimeOut mirrors the check-in time. A LogoutId whose row
@@ -748,8 +744,8 @@ namespace DAL.Workflow.Repositories
         public int Remove(int id)
         {
 
-            var sqlx = string.Format(" Select TimeCheckInOutPureDataId  from FingerAreaCheckPointLogs  WHERE FingerAreaCheckPointLogCode= {0} " , id);
-            int? checkInTimePureDataId = DapperDataLayer.Query<int?>(ConnectionManager.BranchConnectionString, sqlx, null).FirstOrDefault();
+            var sqlLogin = string.Format(" Select TimeCheckInOutPureDataId  from FingerAreaCheckPointLogs  WHERE FingerAreaCheckPointLogCode= {0} " , id);
+            int? checkInTimePureDataId = DapperDataLayer.Query<int?>(ConnectionManager.BranchConnectionString, sqlLogin, null).FirstOrDefault();
 
 
 
@@ -1188,32 +1184,32 @@ namespace DAL.Workflow.Repositories
                 var fingerLog = DapperDataLayer.Query<FingerAreaLogsModel>(ConnectionManager.BranchConnectionString, sqlFingerLog.ToString(), null).FirstOrDefault();
 
 
-                var timeInQuery = DapperDataLayer.Query<DateTime>(ConnectionManager.BranchConnectionString, string.Format("Select CheckDateTime from[FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LoginId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
-                var timeOutQuery = DapperDataLayer.Query<DateTime>(ConnectionManager.BranchConnectionString, string.Format("Select CheckDateTime from[FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LogoutId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
+                var timeIn = DapperDataLayer.Query<DateTime>(ConnectionManager.BranchConnectionString, string.Format("Select CheckDateTime from[FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LoginId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
+                var timeOut = DapperDataLayer.Query<DateTime>(ConnectionManager.BranchConnectionString, string.Format("Select CheckDateTime from[FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LogoutId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
 
 
                 // Seconds are trimmed so the count is in whole clock minutes: 08:00:59 to 08:30:10
                 // gives 30.
-                DateTime d1 = new DateTime(timeInQuery.Year, timeInQuery.Month, timeInQuery.Day, timeInQuery.Hour, timeInQuery.Minute, 0);
-                DateTime d2 = new DateTime(timeOutQuery.Year, timeOutQuery.Month, timeOutQuery.Day, timeOutQuery.Hour, timeOutQuery.Minute, 0);
+                DateTime d1 = new DateTime(timeIn.Year, timeIn.Month, timeIn.Day, timeIn.Hour, timeIn.Minute, 0);
+                DateTime d2 = new DateTime(timeOut.Year, timeOut.Month, timeOut.Day, timeOut.Hour, timeOut.Minute, 0);
                 TimeSpan span = d2 - d1;
                 double minutesDifference = span.TotalMinutes;
 
 
 
-                string time = timeOutQuery.ToString("HH:mm");
+                string time = timeOut.ToString("HH:mm");
 
 
 
-                var sqlInsert = new StringBuilder();
-                sqlInsert.Append("update [CostSplitHours] set " +
+                var sqlUpdate = new StringBuilder();
+                sqlUpdate.Append("update [CostSplitHours] set " +
                     " ToTime=N'" + time + "'," +
                     "MinutesCount=" + minutesDifference + "," +
                     "RecordLastChangeBy='GPS'" + ",RecordChangeDate=GETDATE() " +
                     $"where FingerAreaLogId= {fingerLog.FingerAreaLogId}");
                
 
-                DapperDataLayer.Execute(ConnectionManager.PayrollConnectionString, sqlInsert.ToString());
+                DapperDataLayer.Execute(ConnectionManager.PayrollConnectionString, sqlUpdate.ToString());
             }
 
             catch (Exception) { }
@@ -1228,7 +1224,7 @@ namespace DAL.Workflow.Repositories
         {
            // Copied into locals so the lambda captures plain strings and the thread never reads
            // ConnectionManager itself.
-           var _branchConnectionString = ConnectionManager.BranchConnectionString;
+           var branchConnectionString = ConnectionManager.BranchConnectionString;
                 var payRollConnectionString = ConnectionManager.PayrollConnectionString;
 
             // Read here, on the calling thread, because the worker below touches only captured
@@ -1245,32 +1241,32 @@ namespace DAL.Workflow.Repositories
                 // Only finished pairs are synced; open logs wait until their check-out exists.
                 sqlGet.Append("SELECT * FROM FingerAreaLogs where IsSynced=0 and LoginId is not null and LogoutId is not null");
 
-                var listResult = DapperDataLayer.Query<FingerAreaLogsModel>(_branchConnectionString, sqlGet.ToString(), null).ToList();
+                var listResult = DapperDataLayer.Query<FingerAreaLogsModel>(branchConnectionString, sqlGet.ToString(), null).ToList();
                 foreach (var fingerLog in listResult)
                 {
                     try
                     {
 
-                        var inPunchIn = DapperDataLayer.Query<FingerAreaCheckPointLogModel>(_branchConnectionString, string.Format("Select * from [FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LoginId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
-                        var inPunchOut = DapperDataLayer.Query<FingerAreaCheckPointLogModel>(_branchConnectionString, string.Format("Select * from [FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LogoutId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
+                        var inPunchIn = DapperDataLayer.Query<FingerAreaCheckPointLogModel>(branchConnectionString, string.Format("Select * from [FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LoginId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
+                        var inPunchOut = DapperDataLayer.Query<FingerAreaCheckPointLogModel>(branchConnectionString, string.Format("Select * from [FingerAreaCheckPointLogs] where  FingerAreaCheckPointLogCode = (select LogoutId from FingerAreaLogs where FingerAreaLogId={0})", fingerLog.FingerAreaLogId), null).FirstOrDefault();
                         // A log whose check-in or check-out row is missing is skipped without
                         // being marked, so it is offered again on every run.
                         if (inPunchIn == null || inPunchOut == null)
                             continue;
 
-                        var shortName = DapperDataLayer.Query<string>(_branchConnectionString, string.Format("SELECT LEFT(ShortName, 5) AS ShortName FROM FingerArea WHERE FingerAreaCode={0}", inPunchIn.FingerAreaCode), null).FirstOrDefault();
+                        var shortName = DapperDataLayer.Query<string>(branchConnectionString, string.Format("SELECT LEFT(ShortName, 5) AS ShortName FROM FingerArea WHERE FingerAreaCode={0}", inPunchIn.FingerAreaCode), null).FirstOrDefault();
 
                         // The check-in is written with InOut 0 and the check-out with 1. Both use
                         // the machine number of the check-in's area.
-                        AddOrEditTimePureData(inPunchIn, shortName, 0, _branchConnectionString, payRollConnectionString);
-                        AddOrEditTimePureData(inPunchOut, shortName, 1, _branchConnectionString, payRollConnectionString);
+                        AddOrEditTimePureData(inPunchIn, shortName, 0, branchConnectionString, payRollConnectionString);
+                        AddOrEditTimePureData(inPunchOut, shortName, 1, branchConnectionString, payRollConnectionString);
 
 
 
-                        var costCenter = DapperDataLayer.Query<string>(_branchConnectionString, string.Format("Select [CostCenterCode] from [FingerAreaProjects] where IsMainOffice=0 and  [FingerAreaProjectsCode] ={0}", fingerLog.FingerAreaProjectsCode), null).FirstOrDefault();
+                        var costCenter = DapperDataLayer.Query<string>(branchConnectionString, string.Format("Select [CostCenterCode] from [FingerAreaProjects] where IsMainOffice=0 and  [FingerAreaProjectsCode] ={0}", fingerLog.FingerAreaProjectsCode), null).FirstOrDefault();
                         if (string.IsNullOrEmpty(costCenter))
                         {
-                            costCenter = DapperDataLayer.Query<string>(_branchConnectionString, string.Format("Select [CostCenter] from Employees where [EmployeeCode] ={0}", inPunchIn.EmployeeCode), null).FirstOrDefault();
+                            costCenter = DapperDataLayer.Query<string>(branchConnectionString, string.Format("Select [CostCenter] from Employees where [EmployeeCode] ={0}", inPunchIn.EmployeeCode), null).FirstOrDefault();
                         }
 
                         int PYear = inPunchIn.CheckDateTime.Year;
@@ -1322,18 +1318,18 @@ namespace DAL.Workflow.Repositories
                         sqlInsert.Append("INSERT [dbo].[CostSplitHours] ([EmployeeCode], [CostCenter], [MyDate], [FromTime],[RecordAddBy],[RecordAddDate],[MDT],[FingerAreaLogId],[PYear],[Period],[ToTime],[MinutesCount])");
                         sqlInsert.Append($" VALUES ({inPunchIn.EmployeeCode},@CostCenter, CAST(N'{date}' AS date),N'{fromTime}',N'GPS',GETDATE(),GETDATE(),{fingerLog.FingerAreaLogId},{PYear},{Period},N'{toTime}',N'{minutesDifference}')");
                        
-                        var result2 = DapperDataLayer.Execute(payRollConnectionString, sqlInsert.ToString(), new Dictionary<string, object>
+                        var insertedRows = DapperDataLayer.Execute(payRollConnectionString, sqlInsert.ToString(), new Dictionary<string, object>
                         {
                             { "CostCenter", costCenter ?? string.Empty }
                         });
 
                         // Only a single inserted row marks the log synced. Any other count leaves
                         // IsSynced=0, so the next run retries the log.
-                        if (result2 == 1)
+                        if (insertedRows == 1)
                         {
                             var updateLogSql = new StringBuilder();
                             updateLogSql.Append($"Update FingerAreaLogs set IsSynced=1 where FingerAreaLogId={fingerLog.FingerAreaLogId}");
-                            DapperDataLayer.Execute(_branchConnectionString, updateLogSql.ToString());
+                            DapperDataLayer.Execute(branchConnectionString, updateLogSql.ToString());
                         }
                     }
                     catch (Exception ex)
@@ -1363,12 +1359,12 @@ namespace DAL.Workflow.Repositories
         /// earlier for this punch is reused instead of duplicated. A match replaces whatever key
         /// the punch held before.
         /// </summary>
-        private void AddOrEditTimePureData(FingerAreaCheckPointLogModel login, string shortName, int inOut, string _branchConnectionString, string _payRollConnectionString)
+        private void AddOrEditTimePureData(FingerAreaCheckPointLogModel login, string shortName, int inOut, string branchConnectionString, string payRollConnectionString)
         {
             var machineNum = shortName ?? "0";
 
 
-            var serialAuto = DapperDataLayer.Query<double?>(_payRollConnectionString
+            var serialAuto = DapperDataLayer.Query<double?>(payRollConnectionString
                                                             , "SELECT SerialAuto FROM TimeCheckInOutPureData WHERE EmployeeCode  = @EmployeeCode AND MyDate = @MyDate AND MyTime = @MyTime"
                                                     , new Dictionary<string, object>
                                                     {
@@ -1385,7 +1381,7 @@ namespace DAL.Workflow.Repositories
 
                 var sqlUpdate = new StringBuilder();
                 sqlUpdate.Append($"Update FingerAreaCheckPointLogs set TimeCheckInOutPureDataId={login.TimeCheckInOutPureDataId} where FingerAreaCheckPointLogCode={login.FingerAreaCheckPointLogCode}");
-                DapperDataLayer.Execute(_branchConnectionString, sqlUpdate.ToString());
+                DapperDataLayer.Execute(branchConnectionString, sqlUpdate.ToString());
             }
 
             // With neither a match nor a stored key, a new row is inserted and its key written
@@ -1405,7 +1401,7 @@ namespace DAL.Workflow.Repositories
 
 
 
-                DapperDataLayer.Execute(_payRollConnectionString,
+                DapperDataLayer.Execute(payRollConnectionString,
                     timePureDataSqlEx,
                     new Dictionary<string, object>
                     {
@@ -1431,7 +1427,7 @@ namespace DAL.Workflow.Repositories
                       (@EmployeeCode, @MyDate, @CHECKTIMEText, @MyTime, @MachineNumber, @InOut, @AddBy, @MDT);
                       SELECT SCOPE_IDENTITY() as INT;";
 
-                var newserialAuto = DapperDataLayer.Query<int>(_payRollConnectionString,
+                var newserialAuto = DapperDataLayer.Query<int>(payRollConnectionString,
                     timePureDataSql,
                     new Dictionary<string, object>
                     {
@@ -1453,7 +1449,7 @@ namespace DAL.Workflow.Repositories
 
                 var sqlUpdate = string.Format("UPDATE FingerAreaCheckPointLogs set TimeCheckInOutPureDataId= {0}  WHERE FingerAreaCheckPointLogCode= {1} ", newserialAuto, login.FingerAreaCheckPointLogCode);
 
-                DapperDataLayer.Execute(_branchConnectionString, sqlUpdate);
+                DapperDataLayer.Execute(branchConnectionString, sqlUpdate);
             }
 
         }
