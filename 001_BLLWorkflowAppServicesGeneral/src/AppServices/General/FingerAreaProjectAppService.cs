@@ -52,14 +52,14 @@ namespace BLL.Workflow.AppServices.General
         }
         public List<FingerAreaProjectsDto> GetAll()
         {
-            List<FingerAreaProject> departList = _unitOfWork.FingerAreaProjectRepo.GetAll();
-            return _mapper.Map<List<FingerAreaProject>, List<FingerAreaProjectsDto>>(departList);
+            List<FingerAreaProject> projectList = _unitOfWork.FingerAreaProjectRepo.GetAll();
+            return _mapper.Map<List<FingerAreaProject>, List<FingerAreaProjectsDto>>(projectList);
         }
 
         public List<FingerAreaProjectFAPDto> GetAllSearch(FingerAreaProjectsSerchModel search)
         {
-            List<FingerAreaProject> departList = _unitOfWork.FingerAreaProjectRepo.GetAll(search);
-            return _mapper.Map<List<FingerAreaProjectFAPDto>>(departList);
+            List<FingerAreaProject> projectList = _unitOfWork.FingerAreaProjectRepo.GetAll(search);
+            return _mapper.Map<List<FingerAreaProjectFAPDto>>(projectList);
         }
 
         /// <summary>
@@ -215,22 +215,22 @@ namespace BLL.Workflow.AppServices.General
                 {
                     throw new CustomException(WorkflowCommonRes.ProjectCodeRequired);
                 }
-                var projects = Projects.FirstOrDefault(x => x.ProjectCode == ProjectCode);
-                if (projects == null)
+                var project = Projects.FirstOrDefault(x => x.ProjectCode == ProjectCode);
+                if (project == null)
                 {
                     throw new CustomException(string.Format(WorkflowCommonRes.ProjectCodeNotFoundFingerAreaProjectMsg, ProjectCode));
                 }
-                FingerAreaUnitFAPDto ProjectUnitdData = new FingerAreaUnitFAPDto
+                FingerAreaUnitFAPDto ProjectUnitData = new FingerAreaUnitFAPDto
                 {
-                    FingerAreaProjectCode = projects.FingerAreaProjectsCode,
+                    FingerAreaProjectCode = project.FingerAreaProjectsCode,
                     UnitCode = UnitCode,
                     UnitNumber = UnitNumber,
                     Audit = new CreateModifyDto { CreatedBy = actionBy, CreationDate = actionDate }
                 };
                 // Validation runs after the project code has been resolved, so the existence check
                 // sees the unit with its project key set.
-                IsValidatDataProjectUnitFile(ProjectUnitdData, ProjectCode);
-                excelDataList.Add(ProjectUnitdData);
+                ValidateProjectUnitData(ProjectUnitData, ProjectCode);
+                excelDataList.Add(ProjectUnitData);
             }
             return true;
         }
@@ -239,15 +239,15 @@ namespace BLL.Workflow.AppServices.General
         /// The unit number is required, but the unit code is not checked here. Duplicates are
         /// detected by the repository using the mapped unit.
         /// </summary>
-        private void IsValidatDataProjectUnitFile(FingerAreaUnitFAPDto excelData, string ProjectCode)
+        private void ValidateProjectUnitData(FingerAreaUnitFAPDto excelData, string ProjectCode)
         {
             if (string.IsNullOrEmpty(excelData.UnitNumber))
             {
                 throw new CustomException(WorkflowCommonRes.UnitNumberRequired);
             }
 
-            var ProjecUnits = _mapper.Map<FingerAreaUnit>(excelData);
-            if (_unitOfWork.FingerAreaProjectRepo.IsFingerAreaUnitsCodeExist(ProjecUnits))
+            var projectUnit = _mapper.Map<FingerAreaUnit>(excelData);
+            if (_unitOfWork.FingerAreaProjectRepo.IsFingerAreaUnitsCodeExist(projectUnit))
             {
                 throw new CustomException(WorkflowCommonRes.ProjectUnitsAlreadyExistMsg + " (" + ProjectCode + ") ");
             }

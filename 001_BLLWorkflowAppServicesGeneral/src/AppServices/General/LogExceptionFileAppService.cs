@@ -68,14 +68,13 @@ namespace BLL.Workflow.AppServices.General
 
             // Module names are resolved in memory after paging, so only the items on the current
             // page are filled in. ToDictionary throws if two modules share an AppModuleCode.
-            var modulsDict = appModuleLst.ToDictionary(z => z.AppModuleCode);
+            var modulesDict = appModuleLst.ToDictionary(z => z.AppModuleCode);
             foreach (var result in results.Items)
             {
                 result.IsRTL = isArabic;
-                AppModule appModuel = null; 
-                if (modulsDict.TryGetValue(result.AppModuleCode, out appModuel))
+                if (modulesDict.TryGetValue(result.AppModuleCode, out AppModule appModule))
                 {
-                    result.SystemModuleName = isArabic ? appModuel.Arabic_Name : appModuel.Name;
+                    result.SystemModuleName = isArabic ? appModule.Arabic_Name : appModule.Name;
                 }
                 else
                 {
@@ -102,7 +101,7 @@ namespace BLL.Workflow.AppServices.General
             var entity = _unitOfWork.LogExceptionFileRepo.GetAllQueryable().Include(x=>x.RequestTypeCodeNavigation).Include(x=>x.SystemMenuCodeNavigation).AsNoTracking().FirstOrDefault(x => x.LogExceptionFilesCode == id);
             if (entity == null) return null;
             bool isArabic = ApplicationContext.AppConfiguration.CurrentLanguage == Languages.Arabic;
-            var appModuel = _unitOfWork.WfCommenRepo.GetAllAppModules().FirstOrDefault(z => z.AppModuleCode == entity.AppModuleCode);
+            var appModule = _unitOfWork.WfCommenRepo.GetAllAppModules().FirstOrDefault(z => z.AppModuleCode == entity.AppModuleCode);
             return new LogExceptionFileDetailDto
             {
                 LogExceptionFilesCode = entity.LogExceptionFilesCode,
@@ -113,7 +112,7 @@ namespace BLL.Workflow.AppServices.General
                 DestinationFile = entity.DestinationFile??string.Empty,
                 SourceFile = entity.SourceFile ?? string.Empty,
                 SyncStatus = entity.SyncStatus,
-                SystemModuleName = appModuel == null ? string.Empty : (isArabic ? appModuel.Arabic_Name : appModuel.Name),
+                SystemModuleName = appModule == null ? string.Empty : (isArabic ? appModule.Arabic_Name : appModule.Name),
                 SystemMenuName = entity.SystemMenuCodeNavigation == null ? string.Empty : (isArabic ? entity.SystemMenuCodeNavigation.Arabic_Name : entity.SystemMenuCodeNavigation.Name),
                 RequestTypeName = entity.RequestTypeCodeNavigation == null ? string.Empty : (isArabic ? entity.RequestTypeCodeNavigation.RequestTypeName : entity.RequestTypeCodeNavigation.RequestTypeNameEn),
                 SyncStatusName = entity.SyncStatus==0?WorkflowCommonRes.StatusNew: (entity.SyncStatus == 1? WorkflowCommonRes.StatusResolved:WorkflowCommonRes.StatusFailed),
