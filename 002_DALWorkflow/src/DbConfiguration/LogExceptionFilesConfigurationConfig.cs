@@ -2,6 +2,7 @@ using DAL.Workflow.Entities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using SharedKernel.Global;
+using SharedKernel.Workflow;
 
 namespace DAL.Workflow.DbConfiguration
 {
@@ -18,9 +19,9 @@ namespace DAL.Workflow.DbConfiguration
             builder.HasKey(e => e.LogExceptionFilesCode);
 
             // Over-long values are rejected by the database on save; EF does not trim them.
-            builder.Property(x => x.FileName).HasMaxLength(150).IsRequired();
+            builder.Property(x => x.FileName).HasMaxLength(PropertiesLengthFields._150_).IsRequired();
 
-            builder.Property(x => x.Title).HasMaxLength(150);
+            builder.Property(x => x.Title).HasMaxLength(PropertiesLengthFields._150_);
             builder.Property(x => x.DestinationFile).HasMaxLength(250).IsRequired();
             builder.Property(x => x.SourceFile).HasMaxLength(250).IsRequired();
 

@@ -8,7 +8,7 @@ namespace Migrations.Workflow.Migrations
 {
     [DbContext(typeof(WorkflowContext))]
     [Migration("20260518073351_UpdateColuminWfMasterRequestFollowStatusCode")]
-    public partial class UpdateColuminWfMasterRequestFollowStatusCode : Microsoft.EntityFrameworkCore.Migrations.Migration
+    public partial class UpdateColuminWfMasterRequestFollowStatusCode : Migration
     {
         /// <summary>
         /// EF Core creates migrations by reflection, so this must stay public and parameterless; it

@@ -7,7 +7,7 @@ namespace Migrations.Workflow.Migrations
 {
     [DbContext(typeof(WorkflowContext))]
     [Migration("20260601105347_isFromRequirement_Column_JobOffer_Table")]
-    public partial class isFromRequirement_Column_JobOffer_Table : Microsoft.EntityFrameworkCore.Migrations.Migration
+    public partial class isFromRequirement_Column_JobOffer_Table : Migration
     {
         /// <summary>
         /// EF Core finds migrations by reflection and creates them without arguments, so this

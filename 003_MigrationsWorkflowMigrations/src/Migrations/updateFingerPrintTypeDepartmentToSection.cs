@@ -11,7 +11,7 @@ namespace Migrations.Workflow.Migrations
         /// <summary>
         /// Moved rows join rows already typed 3 and can't be told apart afterwards.
         /// </summary>
-        protected override void Up(Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)
+        protected override void Up(MigrationBuilder migrationBuilder)
         {
             // Type 2 marks a department and 3 a section; no row keeps 2, so rerunning changes
             // nothing.
